@@ -14,7 +14,7 @@ public class Spawner : MonoBehaviour
     GameObject[] obstacles;
     int current;
 
-    float canSpawn;
+    float spawnTimer;
     float spawnRate = 2.5f;
 
     void Start()
@@ -43,7 +43,7 @@ public class Spawner : MonoBehaviour
     {
         // The timer counts only while unpaused, so the first obstacle appears 2.5 seconds after
         // the first tap.
-        if (canSpawn > spawnRate)
+        if (spawnTimer > spawnRate)
         {
             // Wraps round the pool; an obstacle still on screen gets pulled back if the pool is
             // too small.
@@ -55,12 +55,12 @@ public class Spawner : MonoBehaviour
             RandomizePosition();
 
 
-            canSpawn = 0;
+            spawnTimer = 0;
             current++;
         }
         else
         {
-            canSpawn = canSpawn + Time.deltaTime;
+            spawnTimer = spawnTimer + Time.deltaTime;
         }
 
     }
