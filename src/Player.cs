@@ -40,7 +40,7 @@ public class Player : MonoBehaviour
             // player was falling.
             rb2d.velocity = Vector2.zero;
             rb2d.AddForce(Vector2.up * upForce);
-            Rotation_(rotateUp);
+            SetRotation(rotateUp);
         }
         else
         {
@@ -59,7 +59,7 @@ public class Player : MonoBehaviour
         rb2d.velocity = new Vector2(0, Mathf.Clamp(rb2d.velocity.y, maxFallSpeed, -(maxFallSpeed * 2)));
     }
 
-    void Rotation_(Quaternion angle)
+    void SetRotation(Quaternion angle)
     {
         transform.rotation = angle;
     }
