@@ -44,8 +44,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            var velocity = rb2d.velocity;
-            if (velocity.y <= -2f)
+            if (rb2d.velocity.y <= -2f)
             {
                 // Rotation.z is a quaternion component, not degrees; -0.7 is about -90 degrees, so
                 // the nose-down tilt stops there.
