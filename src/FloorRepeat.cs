@@ -29,8 +29,7 @@ public class FloorRepeat : MonoBehaviour
 
         // Jumping exactly twice the length assumes two tiles placed end to end; any other count
         // leaves gaps or overlaps.
-        Vector2 newPostion = new Vector2(groundLength * 2f, 0f);
-        transform.position = (Vector2)transform.position + newPostion;
+        transform.position = (Vector2)transform.position + new Vector2(groundLength * 2f, 0f);
 
     }
 }
